@@ -1,7 +1,5 @@
-using DG.Tweening;
 using GameFramework;
 using GameFramework.Event;
-using GameFramework.ObjectPool;
 using UnityEngine;
 
 namespace SupperHero
@@ -167,7 +165,7 @@ namespace SupperHero
             // The sight ray only hits MonsterLayer within 1000 units. With no hit, the sight point
             // falls back to the SightEnd transform.
             ray.origin = sighTransform.position;
-            ray.direction = sightEndTransform.position;
+            ray.direction = sightEndTransform.position - sighTransform.position;
             // Only the first monster collider hit sets the sight point, using its transform
             // position rather than the hit point.
             if (Physics.Raycast(ray, out hit, 1000, 1 << Constant.Layer.MonsterLayer))
