@@ -13,9 +13,13 @@ namespace SupperHero.Example
     public static class Program
     {
         private const float FrameSeconds = 0.1f;
-        private const string Commands = "jump, fly <index>, up, down, attack1, attack2, skill1, skill2, skill3, gameover, success, restart"
-            + " (each fires the event and runs a frame), frames <count>, damage <hp>, buff <StagePropertyType>, water,"
-            + " anim <path> <function> [int | float-or-string int], state <layer> <state>, axis <value>, place <x> <y> <z>, target";
+        private const string Commands = "fly <index>, frames <count>, damage <hp>, buff <type>, water, anim <path> <function> [value],"
+            + " state <layer> <state>, axis <value>, place <x> <y> <z>, target";
+
+        /// <summary>
+        /// The events that a player fires.
+        /// </summary>
+        public static readonly int[] PlayerEventIds = { PlayerHpChangeEventArgs.EventId, PlayerJumpToGroundEventArgs.EventId, PlayerFlyingToGroundEventArgs.EventId, GameOverEventArgs.EventId, PlayerSlowDownEventArgs.EventId };
 
         private static readonly Dictionary<string, Func<GameEventArgs>> Inputs = new Dictionary<string, Func<GameEventArgs>>
         {
@@ -41,7 +45,7 @@ namespace SupperHero.Example
         public static void Main()
         {
             PlaceholderScene.Build();
-            foreach (int id in new[] { PlayerHpChangeEventArgs.EventId, PlayerJumpToGroundEventArgs.EventId, PlayerFlyingToGroundEventArgs.EventId, GameOverEventArgs.EventId, PlayerSlowDownEventArgs.EventId })
+            foreach (int id in PlayerEventIds)
             {
                 GameEntry.Event.Subscribe(id, (sender, e) => Console.WriteLine("event " + Describe(e) + " from " + ((Entity)sender).Id));
             }
@@ -56,7 +60,7 @@ namespace SupperHero.Example
                 Console.WriteLine("> " + line);
                 try
                 {
-                    if (!Run(args)) Console.WriteLine("unknown command " + args[0] + "; commands: " + Commands);
+                    if (!Run(args)) Console.WriteLine("unknown command " + args[0] + "; commands: " + string.Join(", ", Inputs.Keys) + ", " + Commands);
                 }
                 catch (Exception e)
                 {
@@ -67,7 +71,7 @@ namespace SupperHero.Example
         }
 
         /// <summary>
-        /// The name and values of an event that a player fires.
+        /// The name and values of one of those events.
         /// </summary>
         public static string Describe(GameEventArgs e)
         {

@@ -11,7 +11,6 @@ namespace SupperHero
         {
             Id = entityId;
             TypeId = typeId;
-            Rotation = Quaternion.identity;
         }
 
         public int Id { get; }

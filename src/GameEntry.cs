@@ -37,17 +37,11 @@ namespace SupperHero
             entityComponent.ShowEntity<Bullet>(data.Id, "Bullet", data);
         }
 
-        /// <summary>
-        /// Plays the wav sound of that id.
-        /// </summary>
         public static void PlaySoundWav(this SoundComponent soundComponent, int soundId)
         {
             soundComponent.PlaySound("Sounds/" + soundId + ".wav");
         }
 
-        /// <summary>
-        /// Plays the mp3 sound of that id.
-        /// </summary>
         public static void PlaySoundMp3(this SoundComponent soundComponent, int soundId)
         {
             soundComponent.PlaySound("Sounds/" + soundId + ".mp3");

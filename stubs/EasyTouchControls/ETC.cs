@@ -3,7 +3,6 @@
 using System.Linq;
 using UnityEngine;
 
-/// <summary>One axis of a control.</summary>
 public sealed class ETCAxis
 {
     public float speed;
@@ -32,7 +31,6 @@ public static class ETCInput
         return Object.FindObjectsOfType<ETCJoystick>().FirstOrDefault(control => control.gameObject.name == ctrlName);
     }
 
-    /// <summary>The button on the active object of that name, or null.</summary>
     public static ETCButton GetControlButton(string ctrlName)
     {
         return Object.FindObjectsOfType<ETCButton>().FirstOrDefault(control => control.gameObject.name == ctrlName);

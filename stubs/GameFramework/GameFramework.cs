@@ -5,14 +5,11 @@ using System.Collections.Generic;
 
 namespace GameFramework
 {
-    /// <summary>Something the reference pool keeps for reuse.</summary>
     public interface IReference
     {
-        /// <summary>Resets it before it goes back to the pool.</summary>
         void Clear();
     }
 
-    /// <summary>Hands out references of each type for reuse.</summary>
     public static class ReferencePool
     {
         private static readonly Dictionary<Type, Stack<IReference>> free = new Dictionary<Type, Stack<IReference>>();

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        /// <summary>The first camera of the scene.</summary>
         public static Camera main
         {
             get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(); }
@@ -21,20 +20,15 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 
-    /// <summary>The values an animation event carries to the function it calls.</summary>
     public sealed class AnimationEvent
     {
         public float floatParameter;

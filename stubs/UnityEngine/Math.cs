@@ -5,7 +5,6 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    /// <summary>A point or direction in the world.</summary>
     public struct Vector3
     {
         public float x;
@@ -19,20 +18,9 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 one
-        {
-            get { return new Vector3(1f, 1f, 1f); }
-        }
-
-        public static Vector3 up
-        {
-            get { return new Vector3(0f, 1f, 0f); }
-        }
-
-        public static Vector3 forward
-        {
-            get { return new Vector3(0f, 0f, 1f); }
-        }
+        public static readonly Vector3 one = new Vector3(1f, 1f, 1f);
+        public static readonly Vector3 up = new Vector3(0f, 1f, 0f);
+        public static readonly Vector3 forward = new Vector3(0f, 0f, 1f);
 
         public float this[int index]
         {
@@ -75,42 +63,20 @@ namespace UnityEngine
             return a + (b - a) * Mathf.Clamp(t, 0f, 1f);
         }
 
-        public static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        }
-
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
         }
     }
 
-    /// <summary>A rotation.</summary>
+    /// <summary>A rotation; nothing here turns, so the identity is the only one.</summary>
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public static Quaternion identity
-        {
-            get { return new Quaternion { w = 1f }; }
-        }
-
-        /// <summary>Turns v by the rotation q.</summary>
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            Vector3 axis = new Vector3(q.x, q.y, q.z);
-            Vector3 t = Vector3.Cross(axis, v) * 2f;
-            return v + t * q.w + Vector3.Cross(axis, t);
-        }
+        public static readonly Quaternion identity = new Quaternion();
     }
 
     public static class Mathf
     {
-        /// <summary>The value t of the way from a to b, t clamped to 0..1.</summary>
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp(t, 0f, 1f);
@@ -136,25 +102,18 @@ namespace UnityEngine
     public struct Color
     {
         public float r;
-        public float g;
-        public float b;
         public float a;
 
-        public static Color red
-        {
-            get { return new Color { r = 1f, a = 1f }; }
-        }
+        public static readonly Color red = new Color { r = 1f, a = 1f };
     }
 
     public static class Debug
     {
-        /// <summary>Draws a line in the editor's scene view; there is none here.</summary>
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
         {
         }
     }
 
-    /// <summary>A half line from origin along a normalized direction.</summary>
     public struct Ray
     {
         private Vector3 dir;
@@ -174,7 +133,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>An axis-aligned box.</summary>
     public struct Bounds
     {
         public Bounds(Vector3 center, Vector3 size)
@@ -185,7 +143,6 @@ namespace UnityEngine
 
         public Vector3 center { get; }
 
-        /// <summary>Half the size.</summary>
         public Vector3 extents { get; }
 
         /// <summary>The squared distance from point to the box, 0 inside it.</summary>

@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity engine (UnityEngine): objects, components, game objects and the
 // transform hierarchy of one scene that lives as long as the process. Positions add up along the
-// hierarchy; a rotation turns its own forward and Translate, not its children.
+// hierarchy; rotations are all the identity, as nothing here turns.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,6 @@ namespace UnityEngine
     /// <summary>Base of everything the engine holds; false where it is missing.</summary>
     public class Object
     {
-        /// <summary>The object's name.</summary>
         public string name { get; set; }
 
         /// <summary>Every component of type T on an active game object of the scene.</summary>
@@ -26,13 +25,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A part of a game object.</summary>
     public class Component : Object
     {
-        /// <summary>The game object this component is on.</summary>
         public GameObject gameObject { get; internal set; }
 
-        /// <summary>The transform of its game object.</summary>
         public Transform transform
         {
             get { return gameObject.transform; }
@@ -68,13 +64,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A component that can be switched off.</summary>
     public class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
     }
 
-    /// <summary>Base of scripts.</summary>
     public class MonoBehaviour : Behaviour
     {
         /// <summary>Runs routine up to its first yield now and the rest in later frames.</summary>
@@ -84,13 +78,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Marks a field that the editor sets.</summary>
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeFieldAttribute : Attribute
     {
     }
 
-    /// <summary>An object of the scene: its layer, active state and components.</summary>
     public sealed class GameObject : Object
     {
         internal static readonly List<GameObject> all = new List<GameObject>();
@@ -108,7 +100,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        /// <summary>Active itself and all its parents.</summary>
         public bool activeInHierarchy
         {
             get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -149,7 +140,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Place of a game object in the hierarchy and in the world.</summary>
     public sealed class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
@@ -170,7 +160,7 @@ namespace UnityEngine
 
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Quaternion rotation { get; set; } = Quaternion.identity;
+        public Quaternion rotation { get; set; }
 
         public Vector3 position
         {
@@ -180,7 +170,7 @@ namespace UnityEngine
 
         public Vector3 forward
         {
-            get { return rotation * Vector3.forward; }
+            get { return Vector3.forward; }
         }
 
         /// <summary>The child at a path of names such as "A/B", inactive ones included, or null.</summary>
@@ -194,10 +184,9 @@ namespace UnityEngine
             return node;
         }
 
-        /// <summary>Moves by translation along the object's own axes.</summary>
         public void Translate(Vector3 translation)
         {
-            position = position + rotation * translation;
+            position = position + translation;
         }
     }
 }

@@ -5,10 +5,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>A shape that the physics queries find.</summary>
     public abstract class Collider : Behaviour
     {
-        /// <summary>The box that the collider takes in the world.</summary>
         public abstract Bounds bounds { get; }
     }
 
@@ -35,7 +33,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>What a ray met.</summary>
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
@@ -66,7 +63,6 @@ namespace UnityEngine
             return Colliders(layerMask).Any(collider => SqrDistance(collider.bounds, start, end) <= radius * radius);
         }
 
-        /// <summary>The colliders that touch the sphere.</summary>
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             return Colliders(layerMask).Where(collider => collider.bounds.SqrDistance(position) <= radius * radius).ToArray();

@@ -6,24 +6,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>Runs frames: the framework's updates, then the coroutines.</summary>
     public static class PlayerLoop
     {
         private static readonly List<Action<float>> updates = new List<Action<float>>();
         private static readonly List<Routine> routines = new List<Routine>();
         private static readonly List<Routine> started = new List<Routine>();
 
-        /// <summary>Adds an update that every frame runs, in the order added.</summary>
         public static void AddUpdate(Action<float> update)
         {
             updates.Add(update);
         }
 
-        /// <summary>
-        /// Runs one frame of deltaTime seconds. A coroutine goes on once its wait is over (a frame
-        /// for null) and stops when its object is inactive; one started in this frame waits for the
-        /// next.
-        /// </summary>
+        /// <summary>Runs a frame. A coroutine started in it waits for the next; one whose object is inactive stops.</summary>
         public static void RunFrame(float deltaTime)
         {
             foreach (Action<float> update in updates.ToArray())

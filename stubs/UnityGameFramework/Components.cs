@@ -89,7 +89,6 @@ namespace UnityGameFramework.Runtime
             logic.OnShow(userData);
         }
 
-        /// <summary>Whether the entity is shown.</summary>
         public bool HasEntity(int entityId)
         {
             return entities.ContainsKey(entityId);
