@@ -34,6 +34,7 @@ namespace SupperHero.Example
             { "gameover", ReferencePool.Acquire<GameOverEventArgs> },
             { "success", ReferencePool.Acquire<GameSuccessEventArgs> },
             { "restart", ReferencePool.Acquire<RestartGameEventArgs> },
+            { "menu", ReferencePool.Acquire<ReturnToMenuEventArgs> },
         };
 
         private static PlayerData data;

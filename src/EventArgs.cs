@@ -104,6 +104,13 @@ namespace SupperHero
     }
 
     /// <summary>
+    /// The player returns to the menu.
+    /// </summary>
+    public sealed class ReturnToMenuEventArgs : GameEventArgsBase<ReturnToMenuEventArgs>
+    {
+    }
+
+    /// <summary>
     /// The fly button was pressed for an aircraft (1 or 2).
     /// </summary>
     public sealed class PlayerFlyEventArgs : GameEventArgsBase<PlayerFlyEventArgs>

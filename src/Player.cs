@@ -110,7 +110,7 @@ namespace SupperHero
             sightEndTransform = CachedTransform.Find("SightEnd");
             // The sight transforms must exist as children named SightStart and SightEnd. OnUpdate
             // updates this ray every frame.
-            ray = new Ray(sighTransform.position, sightEndTransform.position);
+            ray = new Ray(sighTransform.position, sightEndTransform.position - sighTransform.position);
             EnabledPlayerEngine(false);
             GetAndSetJumpGravity(normalGravity);
             // The camera starts blending to the normal view as soon as the player is shown.
@@ -146,7 +146,7 @@ namespace SupperHero
                 Camera.main.transform.localPosition = Vector3.Lerp(Camera.main.transform.localPosition, cameraTargetPosition, cameraFollowTimer);
                 etcJoystick.followDistance = Mathf.Lerp(etcJoystick.followDistance, followDistance, cameraFollowTimer);
                 etcJoystick.followHeight = Mathf.Lerp(etcJoystick.followHeight, followHeight, cameraFollowTimer);
-                if (Vector3.Distance(Camera.main.transform.position, cameraTargetPosition) < 0.1f)
+                if (Vector3.Distance(Camera.main.transform.localPosition, cameraTargetPosition) < 0.1f)
                 {
                     cameraFollowTimer = 0.0f;
                     isStartFollow = false;
@@ -780,7 +780,7 @@ namespace SupperHero
             GameEntry.Event.Subscribe(GameOverEventArgs.EventId, OnGameOver);
             GameEntry.Event.Subscribe(GameSuccessEventArgs.EventId, OnGameOver);
             GameEntry.Event.Subscribe(RestartGameEventArgs.EventId, OnGameRestart);
-            GameEntry.Event.Subscribe(GameSuccessEventArgs.EventId, OnReturnToMenu);
+            GameEntry.Event.Subscribe(ReturnToMenuEventArgs.EventId, OnReturnToMenu);
         }
 
         private void UnRegistGameEvent()
@@ -797,7 +797,7 @@ namespace SupperHero
             GameEntry.Event.Unsubscribe(GameOverEventArgs.EventId, OnGameOver);
             GameEntry.Event.Unsubscribe(GameSuccessEventArgs.EventId, OnGameOver);
             GameEntry.Event.Unsubscribe(RestartGameEventArgs.EventId, OnGameRestart);
-            GameEntry.Event.Unsubscribe(GameSuccessEventArgs.EventId, OnReturnToMenu);
+            GameEntry.Event.Unsubscribe(ReturnToMenuEventArgs.EventId, OnReturnToMenu);
         }
 
         public void ShowPunch1Effect(bool isShow)

@@ -199,11 +199,13 @@ namespace SupperHero.Tests
         }
 
         [Fact]
-        public void SuccessMovesAndHidesThePlayer()
+        public void SuccessMovesThePlayerAndReturnToMenuHidesIt()
         {
             Player.CachedTransform.position = new Vector3(4, 1, 4);
             Fire<GameSuccessEventArgs>();
             Near(Vector3.up, Player.CachedTransform.position);
+            Assert.True(GameEntry.Entity.HasEntity(1));
+            Fire<ReturnToMenuEventArgs>();
             Assert.False(GameEntry.Entity.HasEntity(1));
         }
 
