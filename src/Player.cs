@@ -44,7 +44,7 @@ namespace SupperHero
         private float followDistance;
         private float followHeight;
 
-        private Transform sighTransform;//瞄准起点
+        private Transform sightTransform;//瞄准起点
         private Transform sightEndTransform;//瞄准终点
         private Ray ray;//射线
         private RaycastHit hit;//射线碰撞
@@ -106,11 +106,11 @@ namespace SupperHero
             weaponEffect = transform.GetComponentInChildren<ParticleScaler>().gameObject;
             playerEngine = transform.GetComponentsInChildren<PlayerEngine>(true);
             weaponPoint = GetComponentsInChildren<WeaponPoint>();
-            sighTransform = CachedTransform.Find("SightStart");
+            sightTransform = CachedTransform.Find("SightStart");
             sightEndTransform = CachedTransform.Find("SightEnd");
             // The sight transforms must exist as children named SightStart and SightEnd. OnUpdate
             // updates this ray every frame.
-            ray = new Ray(sighTransform.position, sightEndTransform.position - sighTransform.position);
+            ray = new Ray(sightTransform.position, sightEndTransform.position - sightTransform.position);
             EnabledPlayerEngine(false);
             GetAndSetJumpGravity(normalGravity);
             // The camera starts blending to the normal view as soon as the player is shown.
@@ -164,8 +164,8 @@ namespace SupperHero
             #region 玩家瞄准目标射线
             // The sight ray only hits MonsterLayer within 1000 units. With no hit, the sight point
             // falls back to the SightEnd transform.
-            ray.origin = sighTransform.position;
-            ray.direction = sightEndTransform.position - sighTransform.position;
+            ray.origin = sightTransform.position;
+            ray.direction = sightEndTransform.position - sightTransform.position;
             // Only the first monster collider hit sets the sight point, using its transform
             // position rather than the hit point.
             if (Physics.Raycast(ray, out hit, 1000, 1 << Constant.Layer.MonsterLayer))
@@ -176,7 +176,7 @@ namespace SupperHero
             {
                 BornPointUtility.SetSightPoint(sightEndTransform.position);
             }
-            Debug.DrawRay(sighTransform.position, ray.direction, Color.red, 0.1f);
+            Debug.DrawRay(sightTransform.position, ray.direction, Color.red, 0.1f);
             #endregion
 
             #region 玩家位置
