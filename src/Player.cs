@@ -14,7 +14,7 @@ namespace SupperHero
         private CharacterController characterController;
         private bool isDeforming;//是否正在变形
         private bool isInDeformingState;//是否是变形状态
-        private bool _isGetJoystic;
+        private bool isGetJoystick;
         private ETCButton jumpBtn;
         private ETCJoystick etcJoystick;
         private int checkJumpCount;//检测是不是地面移动
@@ -82,7 +82,7 @@ namespace SupperHero
             // userData must be PlayerData. Every state flag is reset here because entities can be
             // shown again after being hidden.
             playerData = (PlayerData)userData;
-            _isGetJoystic = false;
+            isGetJoystick = false;
             stagePropertyType = StagePropertyType.None;
             flyIndex = 0;
             CachedTransform.localPosition = playerData.Position;//玩家位置设置
@@ -123,7 +123,7 @@ namespace SupperHero
             // not run on a hidden player with null data.
             GetAndSetJumpGravity(normalGravity);
             playerData = null;
-            _isGetJoystic = false;
+            isGetJoystick = false;
             characterController = null;
             UnRegistGameEvent();
             base.OnHide(userData);
@@ -139,7 +139,7 @@ namespace SupperHero
             // values snap to their targets. For example, after 0.25 s a frame moves a quarter of
             // the remaining way. Following stops when the camera is within 0.1 units of the
             // target.
-            if (isStartFollow && _isGetJoystic)
+            if (isStartFollow && isGetJoystick)
             {
                 cameraFollowTimer += elapseSeconds;
                 //镜头跟随
@@ -186,14 +186,14 @@ namespace SupperHero
 
             // The joystick is looked up every frame until it is found. After that its speeds
             // follow the player's state.
-            if (!_isGetJoystic)
+            if (!isGetJoystick)
             {
                 etcJoystick = ETCInput.GetControlJoystick("Joystick");
                 if (etcJoystick != null)
                 {
                     etcJoystick.axisX.speed = playerData.RotateSpeed;
                     etcJoystick.axisY.speed = playerData.MoveSpeed;
-                    _isGetJoystic = true;
+                    isGetJoystick = true;
                 }
             }
             else
@@ -730,7 +730,7 @@ namespace SupperHero
             }
             else if (!etcJoystick)
             {
-                _isGetJoystic = false;
+                isGetJoystick = false;
             }
         }
 
