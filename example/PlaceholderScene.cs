@@ -24,7 +24,7 @@ namespace SupperHero.Example
             new GameObject("Main Camera").AddComponent<Camera>();
             Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100), Constant.Layer.BuildingLayer);
             Monster = Box("Monster", new Vector3(0, 1, 10), new Vector3(1, 2, 1), Constant.Layer.MonsterLayer).gameObject;
-            Water = Box("Water", new Vector3(0, -0.5f, -20), new Vector3(10, 1, 10), Constant.Layer.WaterPoolrLayer);
+            Water = Box("Water", new Vector3(0, -0.5f, -20), new Vector3(10, 1, 10), Constant.Layer.WaterPoolLayer);
             Joystick = new GameObject("Joystick").AddComponent<ETCJoystick>();
             JumpButton = new GameObject("JumpBtn").AddComponent<ETCButton>();
             GameEntry.Entity.AssetLoader = name => name == "Player" ? BuildPlayer() : null;

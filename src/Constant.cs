@@ -34,7 +34,7 @@ namespace SupperHero
         {
             public const int GlobalProjectorLayer = 8;
             public const int MonsterLayer = 9;
-            public const int WaterPoolrLayer = 4;
+            public const int WaterPoolLayer = 4;
             public const int BuildingLayer = 10;
         }
     }

@@ -708,7 +708,7 @@ namespace SupperHero
 
         private void OnTriggerEnter(Collider co)
         {
-            if (co.gameObject.layer == Constant.Layer.WaterPoolrLayer)
+            if (co.gameObject.layer == Constant.Layer.WaterPoolLayer)
             {
                 // Falling into water ends the game without touching HP.
                 GameEntry.Event.Fire(this, ReferencePool.Acquire<GameOverEventArgs>());
