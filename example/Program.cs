@@ -50,7 +50,7 @@ namespace SupperHero.Example
             {
                 GameEntry.Event.Subscribe(id, (sender, e) => Console.WriteLine("event " + Describe(e) + " from " + ((Entity)sender).Id));
             }
-            data = PlaceholderScene.NewPlayerData(1, new Vector3(0, 1, 0));
+            data = PlaceholderScene.NewPlayerData(1, Vector3.up);
             player = PlaceholderScene.ShowPlayer(data);
             Report();
             string line;

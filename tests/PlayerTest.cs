@@ -17,7 +17,7 @@ namespace SupperHero.Tests
     public abstract class PlayerTest : IDisposable
     {
         protected readonly List<string> Fired = new List<string>();
-        protected readonly PlayerData Data = PlaceholderScene.NewPlayerData(1, new Vector3(0, 1, 0));
+        protected readonly PlayerData Data = PlaceholderScene.NewPlayerData(1, Vector3.up);
         protected readonly Player Player;
         protected readonly Animator Animator;
 
